@@ -119,6 +119,18 @@ namespace Tests {
 		}
 
 		[Fact]
+		public void PadStopsAtTheEnd() {
+			ByteArray ba = new ByteArray(new byte[] { 1, 1, 1, 1, 1, 1 });
+			ba.Position = 5;
+			ba.Pad(4);
+			Assert.Equal(6, ba.Position);
+			ba.Pad(0);
+			Assert.Equal(new byte[] { 1, 1, 1, 1, 1, 0 }, ba.Buffer);
+			ba.Position = 4;
+			Assert.Throws<DivideByZeroException>(() => ba.Pad(0));
+		}
+
+		[Fact]
 		public void HexView() {
 			ByteArray ba = new ByteArray(20);
 			for(int i = 0; i < 20; i++) {
@@ -128,6 +140,13 @@ namespace Tests {
 			Assert.Equal("0x00000011: 21 22 23", ba.ToString());
 			ba.Position = 0;
 			Assert.Equal("0x00000000: 10 11 12 13 14 15 16 17 18 19 1A 1B 1C 1D 1E 1F", ba.ToString());
+		}
+
+		[Fact]
+		public void HexViewAtTheEndShowsOnlyThePrefix() {
+			ByteArray ba = new ByteArray(4);
+			ba.Position = 4;
+			Assert.Equal("0x00000004: ", ba.ToString());
 		}
 
 		[Fact]

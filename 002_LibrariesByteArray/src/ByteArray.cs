@@ -1054,7 +1054,7 @@ namespace Libraries.ByteArray {
 				size = 16;
 			}
 
-			return string.Format("0x{0:X8}: {1}", position, BitConverter.ToString(buffer, position, size).Replace("-", " "));
+			return string.Format("0x{0:X8}: {1}", position, size == 0 ? "" : BitConverter.ToString(buffer, position, size).Replace("-", " "));
 		}
 		
 		public byte this[int offset] {
@@ -1073,7 +1073,7 @@ namespace Libraries.ByteArray {
 		/// already at the end.
 		/// </summary>
 		public void Pad(int padding) {
-			while((position % padding != 0) && (position < buffer.Length)) {
+			while((position < buffer.Length) && (position % padding != 0)) {
 				buffer[position++] = 0;
 			}
 		}
