@@ -48,7 +48,7 @@ namespace Tormenia.Unitxt
 				for(int j = 0; j < sCount[i]; j++)
 				{
 					// Lengths come from offset gaps, so offsets must be ascending in table order.
-					string str = ba.ReadStringW((int)(adrPool[idx+1]-adrPool[idx]), (int)adrPool[idx]);
+					string str = ba.ReadStringW(adrPool[idx+1]-adrPool[idx], adrPool[idx]);
 					strings[i].Add(str);
 					idx++;
 				}
@@ -68,7 +68,7 @@ namespace Tormenia.Unitxt
 			// Offset slots are reserved now and filled as each string is written, one 4-byte slot
 			// per string in table order.
 			int adrAdr = ba2.Position;
-			ba2.Position = ba2.Position+(int)(sum*4);
+			ba2.Position = ba2.Position+sum*4;
 			for(int i = 0; i < strings.Count; i++)
 			{
 				for(int j = 0; j < strings[i].Count; j++)
