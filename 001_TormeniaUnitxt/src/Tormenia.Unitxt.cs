@@ -57,18 +57,18 @@ namespace Tormenia.Unitxt
 
 		public byte[] Get()
 		{
-			ByteArray ba2 = new ByteArray(1048576);
-			ba2.Write(strings.Count);
+			ByteArray ba = new ByteArray(1048576);
+			ba.Write(strings.Count);
 			int sum = 0;
 			for(int i = 0; i < strings.Count; i++)
 			{
-				ba2.Write(strings[i].Count);
+				ba.Write(strings[i].Count);
 				sum += strings[i].Count;
 			}
 			// Offset slots are reserved now and filled as each string is written, one 4-byte slot
 			// per string in table order.
-			int adrAdr = ba2.Position;
-			ba2.Position = ba2.Position+sum*4;
+			int offsetSlot = ba.Position;
+			ba.Position = ba.Position+sum*4;
 			for(int i = 0; i < strings.Count; i++)
 			{
 				for(int j = 0; j < strings[i].Count; j++)
@@ -77,14 +77,14 @@ namespace Tormenia.Unitxt
 					// CRLF becomes LF before writing, so text edited in JSON round-trips with LF
 					// only.
 					str = str.Replace("\r\n", "\n");
-					ba2.Write(ba2.Position, adrAdr);
-					ba2.WriteStringW(str, 0, str.Length, true);
-					adrAdr += 4;
+					ba.Write(ba.Position, offsetSlot);
+					ba.WriteStringW(str, 0, str.Length, true);
+					offsetSlot += 4;
 				}
 			}
-			ba2.Pad(4);
-			ba2.Resize(ba2.Position);
-			return ba2.Buffer;
+			ba.Pad(4);
+			ba.Resize(ba.Position);
+			return ba.Buffer;
 		}
 
 		public string GetItemName(int index)
