@@ -91,70 +91,69 @@ namespace Libraries.ByteArray {
 		public long ReadI64(int position, Endianess endianess) {
 			if(endianess == Endianess.BigEndian) {
 				// Big-endian: the last four bytes are the low half. For bytes 01 02 03 04 05 06 07
-				// 08 this gives tmp1 = 0x05060708, tmp2 = 0x01020304 and the result
+				// 08 this gives low = 0x05060708, high = 0x01020304 and the result
 				// 0x0102030405060708.
-				uint tmp1 = (uint)(
+				uint low = (uint)(
 					(buffer[position + 7] << 0) |
 					(buffer[position + 6] << 8) |
 					(buffer[position + 5] << 16) |
 					(buffer[position + 4] << 24));
 				
-				uint tmp2 = (uint)(
+				uint high = (uint)(
 					(buffer[position + 3] << 0) |
 					(buffer[position + 2] << 8) |
 					(buffer[position + 1] << 16) |
 					(buffer[position + 0] << 24));
 				
-				// tmp1 holds the low 32 bits and tmp2 the high 32 bits; each half is built as a
-				// uint first so that bit 31 of the low half does not sign-extend into the upper
-				// half when the two are combined.
-				return ((long)tmp2 << 32) | tmp1;
+				// Each half is built as a uint first so that bit 31 of the low half does not
+				// sign-extend into the upper half when the two are combined.
+				return ((long)high << 32) | low;
 			} else {
-				uint tmp1 = (uint)(
+				uint low = (uint)(
 					(buffer[position + 0] << 0) |
 					(buffer[position + 1] << 8) |
 					(buffer[position + 2] << 16) |
 					(buffer[position + 3] << 24));
 				
-				uint tmp2 = (uint)(
+				uint high = (uint)(
 					(buffer[position + 4] << 0) |
 					(buffer[position + 5] << 8) |
 					(buffer[position + 6] << 16) |
 					(buffer[position + 7] << 24));
 				
-				return ((long)tmp2 << 32) | tmp1;
+				return ((long)high << 32) | low;
 			}
 		}
 		
 		public ulong ReadU64(int position, Endianess endianess) {
 			if(endianess == Endianess.BigEndian) {
-				uint tmp1 = (uint)(
+				uint low = (uint)(
 					(buffer[position + 7] << 0) |
 					(buffer[position + 6] << 8) |
 					(buffer[position + 5] << 16) |
 					(buffer[position + 4] << 24));
 				
-				uint tmp2 = (uint)(
+				uint high = (uint)(
 					(buffer[position + 3] << 0) |
 					(buffer[position + 2] << 8) |
 					(buffer[position + 1] << 16) |
 					(buffer[position + 0] << 24));
 				
-				return ((ulong)tmp2 << 32) | tmp1;
+				return ((ulong)high << 32) | low;
 			} else {
-				uint tmp1 = (uint)(
+				uint low = (uint)(
 					(buffer[position + 0] << 0) |
 					(buffer[position + 1] << 8) |
 					(buffer[position + 2] << 16) |
 					(buffer[position + 3] << 24));
 
-				uint tmp2 = (uint)(
+				uint high = (uint)(
 					(buffer[position + 4] << 0) |
 					(buffer[position + 5] << 8) |
 					(buffer[position + 6] << 16) |
 					(buffer[position + 7] << 24));
 				
-				return ((ulong)tmp2 << 32) | tmp1;
+				return ((ulong)high << 32) | low;
 			}
 		}
 
