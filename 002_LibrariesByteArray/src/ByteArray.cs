@@ -451,13 +451,13 @@ namespace Libraries.ByteArray {
 			
 			// With length 0 the loop does not run, and the result is an empty string.
 			while(length == -1 || value.Length < length) {
-				char temp = ReadCharA(position);
+				char character = ReadCharA(position);
 				
-				if(temp == '\0') {
+				if(character == '\0') {
 					break;
 				}
 
-				value += temp;
+				value += character;
 				position++;
 			}
 			
@@ -468,13 +468,13 @@ namespace Libraries.ByteArray {
 			string value = "";
 			
 			while(length == -1 || value.Length < length) {
-				char temp = ReadCharW(position);
+				char character = ReadCharW(position);
 				
-				if(temp == '\0') {
+				if(character == '\0') {
 					break;
 				}
 
-				value += temp;
+				value += character;
 				position += 2;
 			}
 			
